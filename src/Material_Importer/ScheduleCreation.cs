@@ -29,7 +29,7 @@ namespace Material_Importer
             // Set up the paths
             string initialPath = "C:\\ProgramData\\Cyvivia\\session\\";
             string dataPath = "data.arfx";
-            string getPath = initialPath + dataPath;
+            string getPath = Path.Combine(initialPath, dataPath);
             string userToken = null;
 
             // Create the directory if it doesn't exist
@@ -596,7 +596,7 @@ namespace Material_Importer
                 {
                     Logger.CustomLog("Encoding", filename);
                 }
-                string path = exportTempPath + filename; // path to CSV
+                string path = Path.Combine(exportTempPath, filename); // path to CSV
                 List<Dictionary<string, string>> csvData = new List<Dictionary<string, string>>();
 
                 // Each call reads one whole file into memory. A missing file throws here, so every
@@ -722,7 +722,7 @@ namespace Material_Importer
             BuiltInCategory Mull = BuiltInCategory.OST_CurtainWallMullions;
             ElementId curtainWallsMull = doc.Settings.Categories.get_Item(Mull).Id;
 
-            BuiltInCategory Sys = BuiltInCategory.OST_CurtainWallMullions;
+            BuiltInCategory Sys = BuiltInCategory.OST_CurtaSystem;
             ElementId curtainWallsSys = doc.Settings.Categories.get_Item(Sys).Id;
 
             BuiltInCategory Acc = BuiltInCategory.OST_DuctAccessory;
@@ -743,7 +743,7 @@ namespace Material_Importer
             BuiltInCategory Sys2 = BuiltInCategory.OST_DuctSystem;
             ElementId ductSys = doc.Settings.Categories.get_Item(Sys2).Id;
 
-            BuiltInCategory duc = BuiltInCategory.OST_DuctSystem;
+            BuiltInCategory duc = BuiltInCategory.OST_DuctCurves;
             ElementId ducts = doc.Settings.Categories.get_Item(duc).Id;
 
             BuiltInCategory Cir = BuiltInCategory.OST_ElectricalCircuit;
@@ -821,7 +821,7 @@ namespace Material_Importer
             BuiltInCategory pis4 = BuiltInCategory.OST_PlaceHolderPipes;
             ElementId pipPlac = doc.Settings.Categories.get_Item(pis4).Id;
 
-            BuiltInCategory pis5 = BuiltInCategory.OST_PlaceHolderPipes;
+            BuiltInCategory pis5 = BuiltInCategory.OST_PipeCurves;
             ElementId pip = doc.Settings.Categories.get_Item(pis5).Id;
 
             BuiltInCategory pis6 = BuiltInCategory.OST_PipingSystem;
