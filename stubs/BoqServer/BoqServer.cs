@@ -20,7 +20,7 @@ namespace BoqServer
 
         public BoqServer(string prefix = "http://localhost:8000/")
         {
-            var home = Path.GetDirectoryName(typeof(BoqServer).Assembly.Location);
+            var home = Path.GetDirectoryName(new Uri(typeof(BoqServer).Assembly.CodeBase).LocalPath);
             dataFolder = Path.Combine(home, "data");
             ReceivedFolder = Path.Combine(home, "received");
             listener.Prefixes.Add(prefix);
