@@ -48,9 +48,7 @@ namespace Autodesk.Revit.DB
     {
         private string value;
 
-        internal Parameter(string name, string value) { Name = name; this.value = value; }
-
-        internal string Name { get; }
+        internal Parameter(string value) { this.value = value; }
 
         public bool IsReadOnly => false;
 
@@ -77,11 +75,11 @@ namespace Autodesk.Revit.DB
             if (Parameters.TryGetValue(name, out var parameter)) return parameter;
             if (BuiltInCategory == null || Document == null || !Document.ParameterBindings.Binds(name, BuiltInCategory.Value))
                 return null;
-            return Parameters[name] = new Parameter(name, null);
+            return Parameters[name] = new Parameter(null);
         }
 
-        public Parameter get_Parameter(BuiltInParameter parameter) =>
-            LookupParameter(parameter == BuiltInParameter.ALL_MODEL_COST ? "Cost" : parameter.ToString());
+        /// <summary>ALL_MODEL_COST, the one built-in parameter the add-in reads, is the identity parameter Cost.</summary>
+        public Parameter get_Parameter(BuiltInParameter parameter) => LookupParameter("Cost");
     }
 
     public class Color
@@ -114,7 +112,7 @@ namespace Autodesk.Revit.DB
                 throw new ArgumentException("The name '" + name + "' is already in use for a material.", nameof(name));
             var material = new Material { Name = name, BuiltInCategory = DB.BuiltInCategory.OST_Materials };
             foreach (var identity in new[] { "URL", "Description", "Manufacturer", "Model", "Cost" })
-                material.Parameters[identity] = new Parameter(identity, null);
+                material.Parameters[identity] = new Parameter(null);
             return document.Add(material).Id;
         }
     }
@@ -214,7 +212,7 @@ namespace Autodesk.Revit.DB
                 element.Name = (string)item["name"];
                 element.BuiltInCategory = category;
                 foreach (var parameter in (JObject)item["parameters"] ?? new JObject())
-                    element.Parameters[parameter.Key] = new Parameter(parameter.Key, (string)parameter.Value);
+                    element.Parameters[parameter.Key] = new Parameter((string)parameter.Value);
                 element.MaterialQuantities.AddRange((item["materials"] ?? new JArray()).Cast<JObject>());
                 document.Add(element);
             }

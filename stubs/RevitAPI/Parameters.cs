@@ -121,7 +121,7 @@ namespace Autodesk.Revit.DB
 
     public abstract class ElementBinding : Binding
     {
-        public CategorySet Categories { get; internal set; }
+        internal CategorySet Categories { get; set; }
     }
 
     public class InstanceBinding : ElementBinding

@@ -114,7 +114,7 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>
-        /// Writes Path.Combine(folder, name): the field names, a blank line, then a row per element (per element
+        /// Writes Path.Combine(folder, name): the title where options ask for it, the field names, a blank line, then a row per element (per element
         /// and material on a takeoff), ordered by the sort/group fields in the order they were added.
         /// </summary>
         public void Export(string folder, string name, ViewScheduleExportOptions options)
@@ -127,6 +127,7 @@ namespace Autodesk.Revit.DB
             foreach (var index in Definition.SortGroupFields.Select(s => s.FieldId.Index))
                 sorted = sorted == null ? rows.OrderBy(r => r[index], ValueComparer) : sorted.ThenBy(r => r[index], ValueComparer);
             var lines = new List<string> { string.Join(options.FieldDelimiter, fields), "" };
+            if (options.Title) lines.Insert(0, Name);
             lines.AddRange((sorted ?? (IEnumerable<string[]>)rows).Select(r => string.Join(options.FieldDelimiter, r)));
             File.WriteAllLines(Path.Combine(folder, name), lines);
         }

@@ -53,27 +53,12 @@ namespace Autodesk.Revit.UI
 
     public class UIControlledApplication
     {
-        internal readonly List<RibbonPanel> Panels = new List<RibbonPanel>();
-
-        public RibbonPanel CreateRibbonPanel(string panelName)
-        {
-            var panel = new RibbonPanel { Name = panelName };
-            Panels.Add(panel);
-            return panel;
-        }
+        public RibbonPanel CreateRibbonPanel(string panelName) => new RibbonPanel();
     }
 
     public class RibbonPanel
     {
-        internal readonly List<RibbonItem> Items = new List<RibbonItem>();
-        public string Name { get; internal set; }
-
-        public RibbonItem AddItem(RibbonItemData itemData)
-        {
-            var item = new PushButton { Name = itemData.Name, Data = (PushButtonData)itemData };
-            Items.Add(item);
-            return item;
-        }
+        public RibbonItem AddItem(RibbonItemData itemData) => new PushButton { Name = itemData.Name };
     }
 
     public abstract class RibbonItemData
@@ -84,16 +69,7 @@ namespace Autodesk.Revit.UI
 
     public class PushButtonData : RibbonItemData
     {
-        public PushButtonData(string name, string text, string assemblyName, string className) : base(name)
-        {
-            Text = text;
-            AssemblyName = assemblyName;
-            ClassName = className;
-        }
-
-        public string Text { get; }
-        public string AssemblyName { get; }
-        public string ClassName { get; }
+        public PushButtonData(string name, string text, string assemblyName, string className) : base(name) { }
     }
 
     public abstract class RibbonItem
@@ -104,7 +80,6 @@ namespace Autodesk.Revit.UI
 
     public class PushButton : RibbonItem
     {
-        internal PushButtonData Data { get; set; }
         public ImageSource LargeImage { get; set; }
     }
 
