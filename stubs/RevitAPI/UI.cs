@@ -58,23 +58,20 @@ namespace Autodesk.Revit.UI
 
     public class RibbonPanel
     {
-        public RibbonItem AddItem(RibbonItemData itemData) => new PushButton { Name = itemData.Name };
+        public RibbonItem AddItem(RibbonItemData itemData) => new PushButton();
     }
 
     public abstract class RibbonItemData
     {
-        protected RibbonItemData(string name) { Name = name; }
-        public string Name { get; }
     }
 
     public class PushButtonData : RibbonItemData
     {
-        public PushButtonData(string name, string text, string assemblyName, string className) : base(name) { }
+        public PushButtonData(string name, string text, string assemblyName, string className) { }
     }
 
     public abstract class RibbonItem
     {
-        public string Name { get; internal set; }
         public string ToolTip { get; set; }
     }
 
