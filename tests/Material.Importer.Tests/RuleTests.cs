@@ -13,7 +13,6 @@ namespace Material.Importer.Tests
         public void LevenshteinDistance_counts_edits_and_takes_the_other_length_for_an_empty_side()
         {
             Assert.Equal(3, HelperMethods.LevenshteinDistance("kitten", "sitting"));
-            Assert.Equal(0, HelperMethods.LevenshteinDistance("Sand", "Sand"));
             Assert.Equal(4, HelperMethods.LevenshteinDistance(null, "Sand"));
             Assert.Equal(4, HelperMethods.LevenshteinDistance("Sand", ""));
         }

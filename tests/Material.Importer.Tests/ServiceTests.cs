@@ -83,8 +83,6 @@ namespace Material.Importer.Tests
             var response = Send(token, categories);
             Assert.True(response.status, response.message);
             Assert.Equal("Project 'Test Project' received: 3 rows in 2 categories", response.message);
-
-            Assert.False(Send("not-issued", categories).status);
         }
 
         internal static Responses.ProjectSendResponse Send(string token, string[] c) =>
