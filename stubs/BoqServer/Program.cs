@@ -1,4 +1,4 @@
-// Replaces the BOQ web service: starts it on http://localhost:8000/ until Enter is pressed or the process ends.
+// Replaces the BOQ web service: serves it on http://localhost:8000/ until the process is ended.
 using System;
 using System.Threading;
 
@@ -8,12 +8,9 @@ namespace BoqServer
     {
         private static void Main()
         {
-            var server = new BoqServer();
-            server.Start();
+            new BoqServer().Start();
             Console.WriteLine("BOQ server listening on http://localhost:8000/");
-            if (Console.IsInputRedirected) Thread.Sleep(Timeout.Infinite);
-            Console.ReadLine();
-            server.Stop();
+            Thread.Sleep(Timeout.Infinite);
         }
     }
 }
