@@ -38,7 +38,7 @@ namespace Material.Importer.UI
                 return;
             }
 
-            Directory.CreateDirectory(Path.GetDirectoryName(Global.fullTokenPath));
+            Directory.CreateDirectory(Global.tokenDirectoryPath);
             File.WriteAllText(Global.fullTokenPath, response.Token + System.Environment.NewLine);
             DialogResult = DialogResult.OK;
         }
