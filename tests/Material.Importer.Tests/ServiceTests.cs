@@ -95,12 +95,13 @@ namespace Material.Importer.Tests
     public class NoServerTests : InWorkFolder
     {
         [Fact]
-        public void Send_reports_failure_where_no_server_answers()
+        public void Send_and_login_report_failure_where_no_server_answers()
         {
             var response = ServiceTests.Send("token", new string[61]);
 
             Assert.False(response.status);
             Assert.False(string.IsNullOrEmpty(response.message));
+            Assert.False(AuthMethods.Login(ServerFixture.Email, ServerFixture.Password).Status);
         }
     }
 }

@@ -24,17 +24,17 @@ namespace Material.Importer.Methods {
             loginRequest.Email = email;
             loginRequest.Password = password;
 
-            var client = new HttpClient() { BaseAddress = new Uri(Global.BaseAddress()) };
-            var stringContent = new StringContent(JsonConvert.SerializeObject(loginRequest), Encoding.UTF8, "application/json");
+            using var client = new HttpClient() { BaseAddress = new Uri(Global.BaseAddress()) };
+            using var stringContent = new StringContent(JsonConvert.SerializeObject(loginRequest), Encoding.UTF8, "application/json");
 
-            // Blocks until the reply arrives. The HTTP status is not checked, so the body of an
-            // error reply is parsed the same way as a success.
-            var response = client.PostAsync("api/auth/login", stringContent).Result.Content.ReadAsStringAsync().Result;
-
-            // This instance is returned only when parsing throws. An empty body deserializes to
-            // null instead.
+            // This instance is returned only when the request or parsing throws. An empty body
+            // deserializes to null instead.
             var loginResponse = new LoginResponse();
             try {
+                // Blocks until the reply arrives. The HTTP status is not checked, so the body of an
+                // error reply is parsed the same way as a success.
+                using var reply = client.PostAsync("api/auth/login", stringContent).Result;
+                var response = reply.Content.ReadAsStringAsync().Result;
                 loginResponse = JsonConvert.DeserializeObject<LoginResponse>(response);
             }
             catch(Exception ex) {
