@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Net;
 using System.Windows.Forms;
 using Material.Importer.Methods;
 using Material.Importer.Model;
@@ -102,6 +103,23 @@ namespace Material.Importer.Tests
             Assert.False(response.status);
             Assert.False(string.IsNullOrEmpty(response.message));
             Assert.False(AuthMethods.Login(ServerFixture.Email, ServerFixture.Password).Status);
+        }
+
+        [Fact]
+        public void Send_reports_failure_where_the_server_answers_an_empty_body()
+        {
+            using var listener = new HttpListener { Prefixes = { Global.BaseAddress() } };
+            listener.Start();
+            listener.GetContextAsync().ContinueWith(t =>
+            {
+                t.Result.Response.StatusCode = 500;
+                t.Result.Response.Close();
+            });
+
+            var response = ServiceTests.Send("token", new string[61]);
+
+            Assert.False(response.status);
+            Assert.Contains("empty", response.message);
         }
     }
 }

@@ -102,8 +102,8 @@ namespace Material.Importer.Requests
             data.projectName = projectName;
 
             // A new client per call carries the base address and the caller's bearer token only
-            // for this request.
-            var client = new HttpClient();
+            // for this request, and is disposed with its connections when the call returns.
+            using var client = new HttpClient();
             // The base address comes from Utils.Global, so the relative path below resolves
             // against whichever server that selects.
             client.BaseAddress = new Uri(Utils.Global.BaseAddress());
@@ -114,13 +114,15 @@ namespace Material.Importer.Requests
 
             // The whole bundle is sent as one UTF-8 JSON body, so its size grows with every
             // category string included.
-            HttpContent content = new StringContent(JsonConvert.SerializeObject(data), Encoding.UTF8, "application/json");
+            using HttpContent content = new StringContent(JsonConvert.SerializeObject(data), Encoding.UTF8, "application/json");
             ProjectSendResponse projectSendResponse = new ProjectSendResponse();
             try
             {
-                // Blocking on Result makes this call synchronous; a network fault or a reply body
-                // that is not the expected JSON both land in the catch below.
-                projectSendResponse = JsonConvert.DeserializeObject<ProjectSendResponse>(client.PostAsync("api/receive", content).Result.Content.ReadAsStringAsync().Result);
+                // Blocking on Result makes this call synchronous; a network fault, an empty reply
+                // body or one that is not the expected JSON all land in the catch below.
+                using var reply = client.PostAsync("api/receive", content).Result;
+                projectSendResponse = JsonConvert.DeserializeObject<ProjectSendResponse>(reply.Content.ReadAsStringAsync().Result)
+                    ?? throw new JsonSerializationException("The server answered with an empty body.");
             }
             catch (Exception ex)
             {
