@@ -30,17 +30,17 @@ internal static class HelperMethods
     internal static bool DownloadMaterials(string token)
     {
         var dataRequest = new DataRequest();
-        var client = new HttpClient
+        using var client = new HttpClient
         {
             BaseAddress = new Uri(Global.BaseAddress())
         };
         client.DefaultRequestHeaders.Add("Accept", "application/json");
         client.DefaultRequestHeaders.Add("Authorization", "Bearer " + token);
-        var content = new StringContent(JsonConvert.SerializeObject(dataRequest), Encoding.UTF8, "application/json");
+        using var content = new StringContent(JsonConvert.SerializeObject(dataRequest), Encoding.UTF8, "application/json");
 
         try
         {
-            var responseBob = client.PostAsync("api/request", content).Result;
+            using var responseBob = client.PostAsync("api/request", content).Result;
 
             var directoryPath = Path.Combine("C:\\ProgramData\\Cyvivia\\boq");
             if (!Directory.Exists(directoryPath)) Directory.CreateDirectory(directoryPath);
