@@ -103,6 +103,7 @@ public class Materials : IExternalCommand
                 if (!MaterialMethods.AddSharedParameters(application, document, Global.sharedParameterFolderPath))
                     return Result.Failed;
 
+            var createdCount = 0;
             foreach (var materialItem in selectedMaterial)
             {
                 var supplier = suppliersData.FirstOrDefault(x => x.Id == materialItem.SupplierId);
@@ -157,6 +158,7 @@ public class Materials : IExternalCommand
                         MaterialMethods.SetMaterialProperties(material, parameters);
                         MaterialMethods.SetAdditionalMaterialProperties(material, document, materialItem, category);
                         transaction.Commit();
+                        createdCount++;
                     }
                     catch (Exception e)
                     {
@@ -166,9 +168,8 @@ public class Materials : IExternalCommand
                 }
             }
 
-            // The count is the number selected, not the number committed, so rolled-back materials
-            // are still counted here.
-            TaskDialog.Show("Success!", $"{selectedMaterial.Count} - Material(s) has been created successfully!");
+            // The count is the number committed, so rolled-back materials are not counted here.
+            TaskDialog.Show("Success!", $"{createdCount} - Material(s) has been created successfully!");
             return Result.Succeeded;
         }
     }
