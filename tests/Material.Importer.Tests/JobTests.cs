@@ -84,6 +84,7 @@ namespace Material.Importer.Tests
             Assert.Equal("Rectangular Duct: Radius Elbows", (string)Rows("duct").Single()["Family and Type"]);
             Assert.Equal("Pipe Types: Copper", (string)Rows("pipe").Single()["Family and Type"]);
             Assert.Empty(Rows("ductSystem"));
+            Assert.Equal("Curtain System: 1500 x 3000", (string)Rows("curtainSystemPanel").Single()["Family and Type"]);
             Assert.True(File.Exists(Path.Combine("C:\\ProgramData\\Cyvivia\\session\\jsons", "duct.json")));
             Assert.Empty(new FilteredElementCollector(document).OfClass(typeof(ViewSchedule)));
         }
