@@ -201,7 +201,6 @@ namespace Material_Importer
                         if (schedule.Definition.CanSortByField(id) == true)
                         {
                             var header = new ScheduleSortGroupField(id);
-                            var sfsgFormat = new FormatOptions();
                             var definition = schedule.Definition;
                             // IsItemized keeps every element on its own row, so the CSV has one
                             // row per element instead of grouped rows.
@@ -215,7 +214,6 @@ namespace Material_Importer
                         if (schedule.Definition.CanSortByField(id) == true)
                         {
                             var header = new ScheduleSortGroupField(id);
-                            var sfsgFormat = new FormatOptions();
                             var definition = schedule.Definition;
                             definition.IsItemized = true;
                             definition.AddSortGroupField(header);
@@ -227,7 +225,6 @@ namespace Material_Importer
                         if (schedule.Definition.CanSortByField(id) == true)
                         {
                             var header = new ScheduleSortGroupField(id);
-                            var sfsgFormat = new FormatOptions();
                             var definition = schedule.Definition;
                             definition.IsItemized = true;
                             definition.AddSortGroupField(header);
@@ -239,7 +236,6 @@ namespace Material_Importer
                         if (schedule.Definition.CanSortByField(id) == true)
                         {
                             var header = new ScheduleSortGroupField(id);
-                            var sfsgFormat = new FormatOptions();
                             var definition = schedule.Definition;
                             definition.IsItemized = true;
                             definition.AddSortGroupField(header);
@@ -251,7 +247,6 @@ namespace Material_Importer
                         if (schedule.Definition.CanSortByField(id) == true)
                         {
                             var header = new ScheduleSortGroupField(id);
-                            var sfsgFormat = new FormatOptions();
                             var definition = schedule.Definition;
                             definition.IsItemized = true;
                             definition.AddSortGroupField(header);
@@ -279,7 +274,6 @@ namespace Material_Importer
                         if (schedule.Definition.CanSortByField(id) == true)
                         {
                             var header = new ScheduleSortGroupField(id);
-                            var sfsgFormat = new FormatOptions();
                             var definition = schedule.Definition;
                             definition.IsItemized = true;
                             definition.AddSortGroupField(header);
@@ -301,7 +295,6 @@ namespace Material_Importer
                         if (schedule.Definition.CanSortByField(id) == true)
                         {
                             var header = new ScheduleSortGroupField(id);
-                            var sfsgFormat = new FormatOptions();
                             var definition = schedule.Definition;
                             definition.IsItemized = true;
                             definition.AddSortGroupField(header);
@@ -313,7 +306,6 @@ namespace Material_Importer
                         if (schedule.Definition.CanSortByField(id) == true)
                         {
                             var header = new ScheduleSortGroupField(id);
-                            var sfsgFormat = new FormatOptions();
                             var definition = schedule.Definition;
                             definition.IsItemized = true;
                             definition.AddSortGroupField(header);
@@ -325,7 +317,6 @@ namespace Material_Importer
                         if (schedule.Definition.CanSortByField(id) == true)
                         {
                             var header = new ScheduleSortGroupField(id);
-                            var sfsgFormat = new FormatOptions();
                             var definition = schedule.Definition;
                             definition.IsItemized = true;
                             definition.AddSortGroupField(header);
@@ -352,7 +343,6 @@ namespace Material_Importer
                         if (schedule.Definition.CanSortByField(id) == true)
                         {
                             var header = new ScheduleSortGroupField(id);
-                            var sfsgFormat = new FormatOptions();
                             var definition = schedule.Definition;
                             definition.IsItemized = true;
                             definition.AddSortGroupField(header);
@@ -366,7 +356,6 @@ namespace Material_Importer
                         if (schedule.Definition.CanSortByField(id) == true)
                         {
                             var header = new ScheduleSortGroupField(id);
-                            var sfsgFormat = new FormatOptions();
                             var definition = schedule.Definition;
                             definition.IsItemized = true;
                             definition.AddSortGroupField(header);
@@ -497,7 +486,6 @@ namespace Material_Importer
                         if (schedule.Definition.CanSortByField(id) == true)
                         {
                             var header = new ScheduleSortGroupField(id);
-                            var sfsgFormat = new FormatOptions();
                             var definition = schedule.Definition;
                             definition.IsItemized = true;
                             definition.AddSortGroupField(header);
@@ -509,7 +497,6 @@ namespace Material_Importer
                         if (schedule.Definition.CanSortByField(id) == true)
                         {
                             var header = new ScheduleSortGroupField(id);
-                            var sfsgFormat = new FormatOptions();
                             var definition = schedule.Definition;
                             definition.IsItemized = true;
                             definition.AddSortGroupField(header);
@@ -521,7 +508,6 @@ namespace Material_Importer
                         if (schedule.Definition.CanSortByField(id) == true)
                         {
                             var header = new ScheduleSortGroupField(id);
-                            var sfsgFormat = new FormatOptions();
                             var definition = schedule.Definition;
                             definition.IsItemized = true;
                             definition.AddSortGroupField(header);
@@ -534,7 +520,6 @@ namespace Material_Importer
                         if (schedule.Definition.CanSortByField(id) == true)
                         {
                             var header = new ScheduleSortGroupField(id);
-                            var sfsgFormat = new FormatOptions();
                             var definition = schedule.Definition;
                             definition.IsItemized = true;
                             definition.AddSortGroupField(header);
@@ -546,7 +531,6 @@ namespace Material_Importer
                         if (schedule.Definition.CanSortByField(id) == true)
                         {
                             var header = new ScheduleSortGroupField(id);
-                            var sfsgFormat = new FormatOptions();
                             var definition = schedule.Definition;
                             definition.IsItemized = true;
                             definition.AddSortGroupField(header);
@@ -671,202 +655,82 @@ namespace Material_Importer
             Send send = new Send();
 
             // Look up the ids of the categories to schedule
-            BuiltInCategory boc = BuiltInCategory.OST_Floors;
             // get_Item returns null for a category the document lacks, and reading Id on it
             // throws, so every listed category must exist in the document.
-            ElementId fixCatId = doc.Settings.Categories.get_Item(boc).Id;
-
-            BuiltInCategory wall = BuiltInCategory.OST_Walls;
-            ElementId walls = doc.Settings.Categories.get_Item(wall).Id;
-
-            BuiltInCategory roof = BuiltInCategory.OST_Roofs;
-            ElementId roofs = doc.Settings.Categories.get_Item(roof).Id;
-
-            BuiltInCategory column = BuiltInCategory.OST_Columns;
-            ElementId columns = doc.Settings.Categories.get_Item(column).Id;
-
-            BuiltInCategory strColumn = BuiltInCategory.OST_StructuralColumns;
-            ElementId strColumns = doc.Settings.Categories.get_Item(strColumn).Id;
-
-            BuiltInCategory strFraming = BuiltInCategory.OST_StructuralFraming;
-            ElementId strFrames = doc.Settings.Categories.get_Item(strFraming).Id;
-
-            BuiltInCategory area = BuiltInCategory.OST_Areas;
-            ElementId areas = doc.Settings.Categories.get_Item(area).Id;
-
-            BuiltInCategory areaSchemeCategory = BuiltInCategory.OST_AreaSchemes;
+            ElementId fixCatId = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Floors).Id;
+            ElementId walls = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Walls).Id;
+            ElementId roofs = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Roofs).Id;
+            ElementId columns = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Columns).Id;
+            ElementId strColumns = doc.Settings.Categories.get_Item(BuiltInCategory.OST_StructuralColumns).Id;
+            ElementId strFrames = doc.Settings.Categories.get_Item(BuiltInCategory.OST_StructuralFraming).Id;
+            ElementId areas = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Areas).Id;
 
             FilteredElementCollector collector = new FilteredElementCollector(doc);
-            collector.OfCategory(areaSchemeCategory);
+            collector.OfCategory(BuiltInCategory.OST_AreaSchemes);
 
             // Uses the second area scheme in collector order, not the first; First throws
             // InvalidOperationException if the document has fewer than two area schemes, which
             // aborts the command before the transaction starts.
             ElementId areaScheme = collector.Skip(1).First<Element>().Id;
 
-            BuiltInCategory lev = BuiltInCategory.OST_Levels;
-            ElementId levels = doc.Settings.Categories.get_Item(lev).Id;
+            ElementId levels = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Levels).Id;
+            ElementId doors = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Doors).Id;
+            ElementId windows = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Windows).Id;
+            ElementId ceilings = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Ceilings).Id;
+            ElementId curtainWalls = doc.Settings.Categories.get_Item(BuiltInCategory.OST_CurtainWallPanels).Id;
+            ElementId curtainWallsMull = doc.Settings.Categories.get_Item(BuiltInCategory.OST_CurtainWallMullions).Id;
+            ElementId curtainWallsSys = doc.Settings.Categories.get_Item(BuiltInCategory.OST_CurtaSystem).Id;
+            ElementId ductAcc = doc.Settings.Categories.get_Item(BuiltInCategory.OST_DuctAccessory).Id;
+            ElementId ductFit = doc.Settings.Categories.get_Item(BuiltInCategory.OST_DuctFitting).Id;
+            ElementId ductIns = doc.Settings.Categories.get_Item(BuiltInCategory.OST_DuctInsulations).Id;
+            ElementId ductLin = doc.Settings.Categories.get_Item(BuiltInCategory.OST_DuctLinings).Id;
+            ElementId ductPla = doc.Settings.Categories.get_Item(BuiltInCategory.OST_PlaceHolderDucts).Id;
+            ElementId ductSys = doc.Settings.Categories.get_Item(BuiltInCategory.OST_DuctSystem).Id;
+            ElementId ducts = doc.Settings.Categories.get_Item(BuiltInCategory.OST_DuctCurves).Id;
+            ElementId eleCir = doc.Settings.Categories.get_Item(BuiltInCategory.OST_ElectricalCircuit).Id;
+            ElementId eleEqu = doc.Settings.Categories.get_Item(BuiltInCategory.OST_ElectricalEquipment).Id;
+            ElementId eleFix = doc.Settings.Categories.get_Item(BuiltInCategory.OST_ElectricalFixtures).Id;
+            ElementId fireAlrm = doc.Settings.Categories.get_Item(BuiltInCategory.OST_FireAlarmDevices).Id;
+            ElementId fireProt = doc.Settings.Categories.get_Item(BuiltInCategory.OST_FireProtection).Id;
+            ElementId furn = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Furniture).Id;
+            ElementId furnSys = doc.Settings.Categories.get_Item(BuiltInCategory.OST_FurnitureSystems).Id;
+            ElementId gene = doc.Settings.Categories.get_Item(BuiltInCategory.OST_GenericModel).Id;
+            ElementId lighDev = doc.Settings.Categories.get_Item(BuiltInCategory.OST_LightingDevices).Id;
+            ElementId lighFix = doc.Settings.Categories.get_Item(BuiltInCategory.OST_LightingFixtures).Id;
+            ElementId mechContrl = doc.Settings.Categories.get_Item(BuiltInCategory.OST_MechanicalControlDevices).Id;
+            ElementId mechEq = doc.Settings.Categories.get_Item(BuiltInCategory.OST_MechanicalEquipment).Id;
+            ElementId mechEqSet = doc.Settings.Categories.get_Item(BuiltInCategory.OST_MechanicalEquipmentSet).Id;
+            ElementId medEq = doc.Settings.Categories.get_Item(BuiltInCategory.OST_MedicalEquipment).Id;
+            ElementId mepAnc = doc.Settings.Categories.get_Item(BuiltInCategory.OST_MEPAncillaryFraming).Id;
+            ElementId fabCont = doc.Settings.Categories.get_Item(BuiltInCategory.OST_FabricationContainment).Id;
+            ElementId fabDuct = doc.Settings.Categories.get_Item(BuiltInCategory.OST_FabricationDuctwork).Id;
+            ElementId fabDuctStiff = doc.Settings.Categories.get_Item(BuiltInCategory.OST_FabricationDuctworkStiffeners).Id;
+            ElementId fabHang = doc.Settings.Categories.get_Item(BuiltInCategory.OST_FabricationHangers).Id;
+            ElementId fabPipe = doc.Settings.Categories.get_Item(BuiltInCategory.OST_FabricationPipework).Id;
+            ElementId modGrp = doc.Settings.Categories.get_Item(BuiltInCategory.OST_IOSModelGroups).Id;
+            ElementId pipAcc = doc.Settings.Categories.get_Item(BuiltInCategory.OST_PipeAccessory).Id;
+            ElementId pipFit = doc.Settings.Categories.get_Item(BuiltInCategory.OST_PipeFitting).Id;
+            ElementId pipIns = doc.Settings.Categories.get_Item(BuiltInCategory.OST_PipeInsulations).Id;
+            ElementId pipPlac = doc.Settings.Categories.get_Item(BuiltInCategory.OST_PlaceHolderPipes).Id;
+            ElementId pip = doc.Settings.Categories.get_Item(BuiltInCategory.OST_PipeCurves).Id;
+            ElementId pipSys = doc.Settings.Categories.get_Item(BuiltInCategory.OST_PipingSystem).Id;
+            ElementId plumEq = doc.Settings.Categories.get_Item(BuiltInCategory.OST_PlumbingEquipment).Id;
 
-            BuiltInCategory dor = BuiltInCategory.OST_Doors;
-            ElementId doors = doc.Settings.Categories.get_Item(dor).Id;
-
-            BuiltInCategory wind = BuiltInCategory.OST_Windows;
-            ElementId windows = doc.Settings.Categories.get_Item(wind).Id;
-
-            BuiltInCategory cei = BuiltInCategory.OST_Ceilings;
-            ElementId ceilings = doc.Settings.Categories.get_Item(cei).Id;
-
-            BuiltInCategory wall2 = BuiltInCategory.OST_CurtainWallPanels;
-            ElementId curtainWalls = doc.Settings.Categories.get_Item(wall2).Id;
-
-            BuiltInCategory Mull = BuiltInCategory.OST_CurtainWallMullions;
-            ElementId curtainWallsMull = doc.Settings.Categories.get_Item(Mull).Id;
-
-            BuiltInCategory Sys = BuiltInCategory.OST_CurtaSystem;
-            ElementId curtainWallsSys = doc.Settings.Categories.get_Item(Sys).Id;
-
-            BuiltInCategory Acc = BuiltInCategory.OST_DuctAccessory;
-            ElementId ductAcc = doc.Settings.Categories.get_Item(Acc).Id;
-
-            BuiltInCategory Fit = BuiltInCategory.OST_DuctFitting;
-            ElementId ductFit = doc.Settings.Categories.get_Item(Fit).Id;
-
-            BuiltInCategory Ins = BuiltInCategory.OST_DuctInsulations;
-            ElementId ductIns = doc.Settings.Categories.get_Item(Ins).Id;
-
-            BuiltInCategory Lin = BuiltInCategory.OST_DuctLinings;
-            ElementId ductLin = doc.Settings.Categories.get_Item(Lin).Id;
-
-            BuiltInCategory Pla = BuiltInCategory.OST_PlaceHolderDucts;
-            ElementId ductPla = doc.Settings.Categories.get_Item(Pla).Id;
-
-            BuiltInCategory Sys2 = BuiltInCategory.OST_DuctSystem;
-            ElementId ductSys = doc.Settings.Categories.get_Item(Sys2).Id;
-
-            BuiltInCategory duc = BuiltInCategory.OST_DuctCurves;
-            ElementId ducts = doc.Settings.Categories.get_Item(duc).Id;
-
-            BuiltInCategory Cir = BuiltInCategory.OST_ElectricalCircuit;
-            ElementId eleCir = doc.Settings.Categories.get_Item(Cir).Id;
-
-            BuiltInCategory Equ = BuiltInCategory.OST_ElectricalEquipment;
-            ElementId eleEqu = doc.Settings.Categories.get_Item(Equ).Id;
-
-            BuiltInCategory Fix = BuiltInCategory.OST_ElectricalFixtures;
-            ElementId eleFix = doc.Settings.Categories.get_Item(Fix).Id;
-
-            BuiltInCategory fir = BuiltInCategory.OST_FireAlarmDevices;
-            ElementId fireAlrm = doc.Settings.Categories.get_Item(fir).Id;
-
-            BuiltInCategory fir2 = BuiltInCategory.OST_FireProtection;
-            ElementId fireProt = doc.Settings.Categories.get_Item(fir2).Id;
-
-            BuiltInCategory fur = BuiltInCategory.OST_Furniture;
-            ElementId furn = doc.Settings.Categories.get_Item(fur).Id;
-
-            BuiltInCategory fur2 = BuiltInCategory.OST_FurnitureSystems;
-            ElementId furnSys = doc.Settings.Categories.get_Item(fur2).Id;
-
-            BuiltInCategory gen = BuiltInCategory.OST_GenericModel;
-            ElementId gene = doc.Settings.Categories.get_Item(gen).Id;
-
-            BuiltInCategory Dev = BuiltInCategory.OST_LightingDevices;
-            ElementId lighDev = doc.Settings.Categories.get_Item(Dev).Id;
-
-            BuiltInCategory Fix2 = BuiltInCategory.OST_LightingFixtures;
-            ElementId lighFix = doc.Settings.Categories.get_Item(Fix2).Id;
-
-            BuiltInCategory Dev2 = BuiltInCategory.OST_MechanicalControlDevices;
-            ElementId mechContrl = doc.Settings.Categories.get_Item(Dev2).Id;
-
-            BuiltInCategory Dev3 = BuiltInCategory.OST_MechanicalEquipment;
-            ElementId mechEq = doc.Settings.Categories.get_Item(Dev3).Id;
-
-            BuiltInCategory Dev4 = BuiltInCategory.OST_MechanicalEquipmentSet;
-            ElementId mechEqSet = doc.Settings.Categories.get_Item(Dev4).Id;
-
-            BuiltInCategory Dev5 = BuiltInCategory.OST_MedicalEquipment;
-            ElementId medEq = doc.Settings.Categories.get_Item(Dev5).Id;
-
-            BuiltInCategory Fra = BuiltInCategory.OST_MEPAncillaryFraming;
-            ElementId mepAnc = doc.Settings.Categories.get_Item(Fra).Id;
-
-            BuiltInCategory Cont = BuiltInCategory.OST_FabricationContainment;
-            ElementId fabCont = doc.Settings.Categories.get_Item(Cont).Id;
-
-            BuiltInCategory dws = BuiltInCategory.OST_FabricationDuctwork;
-            ElementId fabDuct = doc.Settings.Categories.get_Item(dws).Id;
-
-            BuiltInCategory Stif = BuiltInCategory.OST_FabricationDuctworkStiffeners;
-            ElementId fabDuctStiff = doc.Settings.Categories.get_Item(Stif).Id;
-
-            BuiltInCategory Han = BuiltInCategory.OST_FabricationHangers;
-            ElementId fabHang = doc.Settings.Categories.get_Item(Han).Id;
-
-            BuiltInCategory pipe = BuiltInCategory.OST_FabricationPipework;
-            ElementId fabPipe = doc.Settings.Categories.get_Item(pipe).Id;
-
-            BuiltInCategory mgr = BuiltInCategory.OST_IOSModelGroups;
-            ElementId modGrp = doc.Settings.Categories.get_Item(mgr).Id;
-
-            BuiltInCategory pis = BuiltInCategory.OST_PipeAccessory;
-            ElementId pipAcc = doc.Settings.Categories.get_Item(pis).Id;
-
-            BuiltInCategory pis2 = BuiltInCategory.OST_PipeFitting;
-            ElementId pipFit = doc.Settings.Categories.get_Item(pis2).Id;
-
-            BuiltInCategory pis3 = BuiltInCategory.OST_PipeInsulations;
-            ElementId pipIns = doc.Settings.Categories.get_Item(pis3).Id;
-
-            BuiltInCategory pis4 = BuiltInCategory.OST_PlaceHolderPipes;
-            ElementId pipPlac = doc.Settings.Categories.get_Item(pis4).Id;
-
-            BuiltInCategory pis5 = BuiltInCategory.OST_PipeCurves;
-            ElementId pip = doc.Settings.Categories.get_Item(pis5).Id;
-
-            BuiltInCategory pis6 = BuiltInCategory.OST_PipingSystem;
-            ElementId pipSys = doc.Settings.Categories.get_Item(pis6).Id;
-
-            BuiltInCategory plum = BuiltInCategory.OST_PlumbingEquipment;
-            ElementId plumEq = doc.Settings.Categories.get_Item(plum).Id;
-
-            BuiltInCategory plum2 = BuiltInCategory.OST_PlumbingFixtures;
             // Category.GetCategory is used here instead of the Categories collection; it likewise
             // yields null for a missing category.
-            ElementId plumFix = Category.GetCategory(doc, plum2).Id;
+            ElementId plumFix = Category.GetCategory(doc, BuiltInCategory.OST_PlumbingFixtures).Id;
+            ElementId stairRai = Category.GetCategory(doc, BuiltInCategory.OST_StairsRailing).Id;
 
-            BuiltInCategory rai = BuiltInCategory.OST_StairsRailing;
-            ElementId stairRai = Category.GetCategory(doc, rai).Id;
-
-            BuiltInCategory roa = BuiltInCategory.OST_Roads;
-            ElementId road = doc.Settings.Categories.get_Item(roa).Id;
-
-            BuiltInCategory sit = BuiltInCategory.OST_Site;
-            ElementId site = doc.Settings.Categories.get_Item(sit).Id;
-
-            BuiltInCategory spr = BuiltInCategory.OST_Sprinklers;
-            ElementId sprk = doc.Settings.Categories.get_Item(spr).Id;
-
-            BuiltInCategory sta = BuiltInCategory.OST_Stairs;
-            ElementId stairs = doc.Settings.Categories.get_Item(sta).Id;
-
-            BuiltInCategory Fou = BuiltInCategory.OST_StructuralFoundation;
-            ElementId strFound = doc.Settings.Categories.get_Item(Fou).Id;
-
-            BuiltInCategory Fou2 = BuiltInCategory.OST_Rebar;
-            ElementId strRebar = doc.Settings.Categories.get_Item(Fou2).Id;
-
-            BuiltInCategory Fou3 = BuiltInCategory.OST_Coupler;
-            ElementId strCoupl = doc.Settings.Categories.get_Item(Fou3).Id;
-
-            BuiltInCategory Fou4 = BuiltInCategory.OST_StructuralStiffener;
-            ElementId strStif = doc.Settings.Categories.get_Item(Fou4).Id;
-
-            BuiltInCategory top = BuiltInCategory.OST_Topography;
-            ElementId toop = doc.Settings.Categories.get_Item(top).Id;
-
-            BuiltInCategory top2 = BuiltInCategory.OST_Toposolid;
-            ElementId toop2 = doc.Settings.Categories.get_Item(top2).Id;
+            ElementId road = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Roads).Id;
+            ElementId site = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Site).Id;
+            ElementId sprk = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Sprinklers).Id;
+            ElementId stairs = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Stairs).Id;
+            ElementId strFound = doc.Settings.Categories.get_Item(BuiltInCategory.OST_StructuralFoundation).Id;
+            ElementId strRebar = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Rebar).Id;
+            ElementId strCoupl = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Coupler).Id;
+            ElementId strStif = doc.Settings.Categories.get_Item(BuiltInCategory.OST_StructuralStiffener).Id;
+            ElementId toop = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Topography).Id;
+            ElementId toop2 = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Toposolid).Id;
 
             Transaction t = new Transaction(doc);
             // Every schedule is created, exported and deleted inside this one transaction, so the

@@ -9,10 +9,6 @@ namespace Autodesk.Revit.DB
 {
     public enum ScheduleFieldDisplayType { Standard, Totals }
 
-    public class FormatOptions
-    {
-    }
-
     public class ScheduleFieldId
     {
         internal ScheduleFieldId(int index) { Index = index; }
