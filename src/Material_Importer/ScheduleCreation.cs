@@ -11,7 +11,6 @@ using Material.Importer.UI;
 using Material.Importer.Requests;
 using Material.Importer.Responses;
 using Material.Importer.Utils;
-using System.Windows.Media.Media3D;
 
 namespace Material_Importer
 {
@@ -26,16 +25,12 @@ namespace Material_Importer
         /// </summary>
         public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
         {
-            // Set up the paths
-            string initialPath = "C:\\ProgramData\\Cyvivia\\session\\";
-            string dataPath = "data.arfx";
-            string getPath = Path.Combine(initialPath, dataPath);
             string userToken = null;
 
             // Create the directory if it doesn't exist
-            if (!Directory.Exists(initialPath))
+            if (!Directory.Exists(Global.tokenDirectoryPath))
             {
-                Directory.CreateDirectory(initialPath);
+                Directory.CreateDirectory(Global.tokenDirectoryPath);
             }
 
             // Exports land under the session folder; each run writes files with the same names
@@ -657,7 +652,7 @@ namespace Material_Importer
             // Look up the ids of the categories to schedule
             // get_Item returns null for a category the document lacks, and reading Id on it
             // throws, so every listed category must exist in the document.
-            ElementId fixCatId = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Floors).Id;
+            ElementId floors = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Floors).Id;
             ElementId walls = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Walls).Id;
             ElementId roofs = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Roofs).Id;
             ElementId columns = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Columns).Id;
@@ -671,7 +666,7 @@ namespace Material_Importer
             // Uses the second area scheme in collector order, not the first; First throws
             // InvalidOperationException if the document has fewer than two area schemes, which
             // aborts the command before the transaction starts.
-            ElementId areaScheme = collector.Skip(1).First<Element>().Id;
+            ElementId areaScheme = collector.Skip(1).First().Id;
 
             ElementId levels = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Levels).Id;
             ElementId doors = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Doors).Id;
@@ -694,7 +689,7 @@ namespace Material_Importer
             ElementId fireProt = doc.Settings.Categories.get_Item(BuiltInCategory.OST_FireProtection).Id;
             ElementId furn = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Furniture).Id;
             ElementId furnSys = doc.Settings.Categories.get_Item(BuiltInCategory.OST_FurnitureSystems).Id;
-            ElementId gene = doc.Settings.Categories.get_Item(BuiltInCategory.OST_GenericModel).Id;
+            ElementId genericModels = doc.Settings.Categories.get_Item(BuiltInCategory.OST_GenericModel).Id;
             ElementId lighDev = doc.Settings.Categories.get_Item(BuiltInCategory.OST_LightingDevices).Id;
             ElementId lighFix = doc.Settings.Categories.get_Item(BuiltInCategory.OST_LightingFixtures).Id;
             ElementId mechContrl = doc.Settings.Categories.get_Item(BuiltInCategory.OST_MechanicalControlDevices).Id;
@@ -729,8 +724,8 @@ namespace Material_Importer
             ElementId strRebar = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Rebar).Id;
             ElementId strCoupl = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Coupler).Id;
             ElementId strStif = doc.Settings.Categories.get_Item(BuiltInCategory.OST_StructuralStiffener).Id;
-            ElementId toop = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Topography).Id;
-            ElementId toop2 = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Toposolid).Id;
+            ElementId topography = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Topography).Id;
+            ElementId toposolids = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Toposolid).Id;
 
             Transaction t = new Transaction(doc);
             // Every schedule is created, exported and deleted inside this one transaction, so the
@@ -739,7 +734,7 @@ namespace Material_Importer
             t.Start("Lab");
 
             // Create the schedules
-            ViewSchedule vs = ViewSchedule.CreateMaterialTakeoff(doc, fixCatId);
+            ViewSchedule vs = ViewSchedule.CreateMaterialTakeoff(doc, floors);
             string csvFloor = "floor.csv";
             createFields(vs);
             sortFields(vs);
@@ -878,7 +873,7 @@ namespace Material_Importer
             createFieldsSchedule(vs28);
             sortFieldsSchedule(vs28);
 
-            ViewSchedule vs29 = ViewSchedule.CreateSchedule(doc, gene);
+            ViewSchedule vs29 = ViewSchedule.CreateSchedule(doc, genericModels);
             string csvgenericModel = "genericModel.csv";
             createFieldsSchedule(vs29);
             sortFieldsSchedule(vs29);
@@ -1034,12 +1029,12 @@ namespace Material_Importer
             createFieldsSchedule(vs59);
             sortFieldsSchedule(vs59);
 
-            ViewSchedule vs60 = ViewSchedule.CreateSchedule(doc, toop);
+            ViewSchedule vs60 = ViewSchedule.CreateSchedule(doc, topography);
             string csvtopography = "topography.csv";
             createFieldsSchedule(vs60);
             sortFieldsSchedule(vs60);
 
-            ViewSchedule vs61 = ViewSchedule.CreateSchedule(doc, toop2);
+            ViewSchedule vs61 = ViewSchedule.CreateSchedule(doc, toposolids);
             string csvtoposolid = "toposolid.csv";
             createFieldsSchedule(vs61);
             sortFieldsSchedule(vs61);
@@ -1129,7 +1124,7 @@ namespace Material_Importer
             List<Dictionary<string, string>> csvDuctFittingData = readCSVNew(csvductFitting);
             List<Dictionary<string, string>> csvDuctInsulationData = readCSVNew(csvductInsulation);
             List<Dictionary<string, string>> csvDuctLiningData = readCSVNew(csvductLining);
-            List<Dictionary<string, string>> csvDuctPlacholderData = readCSVNew(csvductPlaceholder);
+            List<Dictionary<string, string>> csvDuctPlaceholderData = readCSVNew(csvductPlaceholder);
             List<Dictionary<string, string>> csvDuctSystemData = readCSVNew(csvductSystem);
             List<Dictionary<string, string>> csvDuctCurvesData = readCSVNew(csvductCurves);
             List<Dictionary<string, string>> csvCircuitsData = readCSVNew(csvelectricalCircuit);
@@ -1180,7 +1175,7 @@ namespace Material_Importer
             };
 
             // Serialize data
-            string floatJson = JsonConvert.SerializeObject(csvFloorData, settings);
+            string floorJson = JsonConvert.SerializeObject(csvFloorData, settings);
             string wallJson = JsonConvert.SerializeObject(csvWallData, settings);
             string roofJson = JsonConvert.SerializeObject(csvRoofData, settings);
             string columnJson = JsonConvert.SerializeObject(csvColumnData, settings);
@@ -1198,7 +1193,7 @@ namespace Material_Importer
             string ductFitJson = JsonConvert.SerializeObject(csvDuctFittingData, settings);
             string ductInsJson = JsonConvert.SerializeObject(csvDuctInsulationData, settings);
             string ductLinJson = JsonConvert.SerializeObject(csvDuctLiningData, settings);
-            string ductPlaJson = JsonConvert.SerializeObject(csvDuctPlacholderData, settings);
+            string ductPlaJson = JsonConvert.SerializeObject(csvDuctPlaceholderData, settings);
             string ductSysJson = JsonConvert.SerializeObject(csvDuctSystemData, settings);
             string ductCurJson = JsonConvert.SerializeObject(csvDuctCurvesData, settings);
             string eleCirJson = JsonConvert.SerializeObject(csvCircuitsData, settings);
@@ -1208,7 +1203,7 @@ namespace Material_Importer
             string fireProtJson = JsonConvert.SerializeObject(csvProtectionData, settings);
             string furnJson = JsonConvert.SerializeObject(csvFurnitureData, settings);
             string furnSysJson = JsonConvert.SerializeObject(csvSystemsData, settings);
-            string geneJson = JsonConvert.SerializeObject(csvModelData, settings);
+            string genericModelJson = JsonConvert.SerializeObject(csvModelData, settings);
             string lighDevJson = JsonConvert.SerializeObject(csvDevicesData, settings);
             string lighFixJson = JsonConvert.SerializeObject(csvLightingsData, settings);
             string mechContrlJson = JsonConvert.SerializeObject(csvControlsData, settings);
@@ -1238,9 +1233,9 @@ namespace Material_Importer
             string strFoundJson = JsonConvert.SerializeObject(csvSFoundationsData, settings);
             string strRebJson = JsonConvert.SerializeObject(csvRebarsData, settings);
             string strCoupJson = JsonConvert.SerializeObject(csvCouplersData, settings);
-            string strStiefJson = JsonConvert.SerializeObject(csvSStiffenersData, settings);
-            string toopJson = JsonConvert.SerializeObject(csvTopographiesData, settings);
-            string toop2Json = JsonConvert.SerializeObject(csvToposolidsData, settings);
+            string strStifJson = JsonConvert.SerializeObject(csvSStiffenersData, settings);
+            string topographyJson = JsonConvert.SerializeObject(csvTopographiesData, settings);
+            string toposolidJson = JsonConvert.SerializeObject(csvToposolidsData, settings);
 
             // Define the directory path
             string jsonsPath = "C:\\ProgramData\\Cyvivia\\session\\jsons";
@@ -1252,7 +1247,7 @@ namespace Material_Importer
             }
 
             // Write JSON datas in file path
-            File.WriteAllText(Path.Combine(jsonsPath, "floor.json"), floatJson);
+            File.WriteAllText(Path.Combine(jsonsPath, "floor.json"), floorJson);
             File.WriteAllText(Path.Combine(jsonsPath, "wall.json"), wallJson);
             File.WriteAllText(Path.Combine(jsonsPath, "roof.json"), roofJson);
             File.WriteAllText(Path.Combine(jsonsPath, "column.json"), columnJson);
@@ -1280,7 +1275,7 @@ namespace Material_Importer
             File.WriteAllText(Path.Combine(jsonsPath, "fireProtection.json"), fireProtJson);
             File.WriteAllText(Path.Combine(jsonsPath, "furniture.json"), furnJson);
             File.WriteAllText(Path.Combine(jsonsPath, "furnitureSystem.json"), furnSysJson);
-            File.WriteAllText(Path.Combine(jsonsPath, "genericModel.json"), geneJson);
+            File.WriteAllText(Path.Combine(jsonsPath, "genericModel.json"), genericModelJson);
             File.WriteAllText(Path.Combine(jsonsPath, "lightingDevice.json"), lighDevJson);
             File.WriteAllText(Path.Combine(jsonsPath, "lightingFixture.json"), lighFixJson);
             File.WriteAllText(Path.Combine(jsonsPath, "mechanicalControlDevice.json"), mechContrlJson);
@@ -1310,15 +1305,15 @@ namespace Material_Importer
             File.WriteAllText(Path.Combine(jsonsPath, "sFoundation.json"), strFoundJson);
             File.WriteAllText(Path.Combine(jsonsPath, "rebar.json"), strRebJson);
             File.WriteAllText(Path.Combine(jsonsPath, "coupler.json"), strCoupJson);
-            File.WriteAllText(Path.Combine(jsonsPath, "sStiffener.json"), strStiefJson);
-            File.WriteAllText(Path.Combine(jsonsPath, "topography.json"), toopJson);
-            File.WriteAllText(Path.Combine(jsonsPath, "toposolid.json"), toop2Json);
+            File.WriteAllText(Path.Combine(jsonsPath, "sStiffener.json"), strStifJson);
+            File.WriteAllText(Path.Combine(jsonsPath, "topography.json"), topographyJson);
+            File.WriteAllText(Path.Combine(jsonsPath, "toposolid.json"), toposolidJson);
 
 
             // The project information element's id and the document title identify the project to
             // the service; the title changes if the file is renamed.
             string projectId = doc.ProjectInformation.Id.ToString();
-            string projectName = doc.Title.ToString();
+            string projectName = doc.Title;
 
             ProjectSendResponse sendResponse = null;
 
@@ -1327,10 +1322,10 @@ namespace Material_Importer
 
             // The token file decides whether an upload is tried at all; without it the user only
             // sees the login form and nothing is sent this run.
-            if (System.IO.File.Exists(getPath))
+            if (File.Exists(Global.fullTokenPath))
             {
                 // Open the file to read from.
-                StreamReader sr = new StreamReader(getPath);
+                StreamReader sr = new StreamReader(Global.fullTokenPath);
                 // Only the first line of the file is used as the token; an empty file gives a null
                 // token.
                 userToken = sr.ReadLine();
@@ -1338,10 +1333,10 @@ namespace Material_Importer
 
                 // The argument order must match the parameter order of send, since all the JSON
                 // values are strings and a swap still compiles.
-                sendResponse = send.send(userToken, floatJson, wallJson, roofJson, columnJson, strColumnJson, strFramingJson, areaJson, levelJson, doorJson, windowJson, ceilingJson,
+                sendResponse = send.send(userToken, floorJson, wallJson, roofJson, columnJson, strColumnJson, strFramingJson, areaJson, levelJson, doorJson, windowJson, ceilingJson,
                                 curtainwallJson, curtainwallMullionJson, curtainwallSystemJson, ductAccJson, ductFitJson, ductInsJson, ductLinJson, ductPlaJson, ductSysJson, ductCurJson, eleCirJson, eleEqJson, eleFixJson, fireAlrmJson, fireProtJson, furnJson,
-                                furnSysJson, geneJson, lighDevJson, lighFixJson, mechContrlJson, mechEqJson, mechEqSetJson, medEqJson, mepAncJson, fabContJson, fabDuctJson, fabDuctStifJson, fabHangJson, fabPipJson, modGrpJson, pipAccJson, pipFitJson,
-                                pipInsJson, pipPlaceJson, pipJson, pipSysJson, plumEqJson, plumFixJson, stairRaiJson, roadJson, siteJson, sprkJson, stairJson, strFoundJson, strRebJson, strCoupJson, strStiefJson, toopJson, toop2Json, projectId, projectName);
+                                furnSysJson, genericModelJson, lighDevJson, lighFixJson, mechContrlJson, mechEqJson, mechEqSetJson, medEqJson, mepAncJson, fabContJson, fabDuctJson, fabDuctStifJson, fabHangJson, fabPipJson, modGrpJson, pipAccJson, pipFitJson,
+                                pipInsJson, pipPlaceJson, pipJson, pipSysJson, plumEqJson, plumFixJson, stairRaiJson, roadJson, siteJson, sprkJson, stairJson, strFoundJson, strRebJson, strCoupJson, strStifJson, topographyJson, toposolidJson, projectId, projectName);
 
                 // On failure the service message is shown, then the login form, and then the user
                 // is told to run the command again, because this run does not retry the upload.
