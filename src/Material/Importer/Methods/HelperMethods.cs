@@ -40,17 +40,17 @@ internal static class HelperMethods
 
         try
         {
-            using var responseBob = client.PostAsync("api/request", content).Result;
+            using var reply = client.PostAsync("api/request", content).Result;
 
-            var directoryPath = Path.Combine("C:\\ProgramData\\Cyvivia\\boq");
+            var directoryPath = Global.boqDirectoryPath;
             if (!Directory.Exists(directoryPath)) Directory.CreateDirectory(directoryPath);
 
             // Temporary debugging copy of the raw API response
-            File.WriteAllText(Path.Combine(directoryPath, $"api_response_{DateTime.Now:yyyyMMdd_HHmmss}.txt"), responseBob.Content.ReadAsStringAsync().Result);
+            File.WriteAllText(Path.Combine(directoryPath, $"api_response_{DateTime.Now:yyyyMMdd_HHmmss}.txt"), reply.Content.ReadAsStringAsync().Result);
             
             // The body is read a second time here; if it is not valid JSON the exception is caught
             // below and reported as an error.
-            var response = JsonConvert.DeserializeObject<SendResponse>(responseBob.Content.ReadAsStringAsync().Result);
+            var response = JsonConvert.DeserializeObject<SendResponse>(reply.Content.ReadAsStringAsync().Result);
 
 
             // A false Status or an unparseable body skips the cache writes, so the previous files
@@ -80,7 +80,7 @@ internal static class HelperMethods
 
     internal static List<TClass> GetObjectsList<TClass>(string token) where TClass : class
     {
-        var directoryPath = Path.Combine("C:\\ProgramData\\Cyvivia\\boq");
+        var directoryPath = Global.boqDirectoryPath;
 
         try
         {
