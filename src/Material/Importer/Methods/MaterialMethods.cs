@@ -177,7 +177,7 @@ internal static class MaterialMethods
     public static bool AddSharedParameters(UIApplication uiApp, Document doc, string sharedParameterFolderPath)
     {
         // Shared parameter related variables
-        var sharedPareterFilePath = Path.Combine(sharedParameterFolderPath, "SharedParameters.txt");
+        var sharedParameterFilePath = Path.Combine(sharedParameterFolderPath, "SharedParameters.txt");
         var app = uiApp.Application;
 
         // Check if the directory exists, if not, create it
@@ -185,17 +185,17 @@ internal static class MaterialMethods
             Directory.CreateDirectory(sharedParameterFolderPath);
 
         // Create a new shared parameter file if it doesn't exist
-        if (!File.Exists(sharedPareterFilePath))
-            CreateSharedParameterFile(sharedPareterFilePath);
+        if (!File.Exists(sharedParameterFilePath))
+            CreateSharedParameterFile(sharedParameterFilePath);
         else
         {
-            File.Delete(sharedPareterFilePath);
-            CreateSharedParameterFile(sharedPareterFilePath);
+            File.Delete(sharedParameterFilePath);
+            CreateSharedParameterFile(sharedParameterFilePath);
         }
 
         
         
-        app.SharedParametersFilename = sharedPareterFilePath;
+        app.SharedParametersFilename = sharedParameterFilePath;
         var sharedParameterFile = app.OpenSharedParameterFile();
 
         if (sharedParameterFile == null)
@@ -276,7 +276,7 @@ internal static class MaterialMethods
     public static bool CheckForSharedParameters(Document doc)
     {
         var unitExist = false;
-        var exchangeRateExist = false;
+        var currencyExist = false;
         var collector = new FilteredElementCollector(doc)
             .OfCategory(BuiltInCategory.OST_Materials)
             .WhereElementIsNotElementType();
@@ -285,17 +285,17 @@ internal static class MaterialMethods
         foreach (var element in collector)
         {
             var unitParam = element.LookupParameter("Unit");
-            var exchangeRateParam = element.LookupParameter("Currency");
+            var currencyParam = element.LookupParameter("Currency");
 
-            if (unitParam != null && unitParam != null) unitExist = true;
+            if (unitParam != null) unitExist = true;
 
-            if (exchangeRateParam != null && exchangeRateParam != null) exchangeRateExist = true;
+            if (currencyParam != null) currencyExist = true;
 
             // If either parameter exists, we can break out of the loop
-            if (unitExist | exchangeRateExist) break;
+            if (unitExist | currencyExist) break;
         }
 
-        return unitExist | exchangeRateExist;
+        return unitExist | currencyExist;
     }
 
     public static string ChooseTexture()
@@ -324,10 +324,9 @@ internal static class MaterialMethods
     // Method to get or create a shared parameter if it doesn't already exist
     private static ExternalDefinition GetOrCreateSharedParameter(DefinitionGroup group, string paramName, ForgeTypeId id)
     {
-        var parameter = group.Definitions[paramName] as ExternalDefinition
-                        ?? group.Definitions.Create(new ExternalDefinitionCreationOptions(paramName, id)) as
-                            ExternalDefinition;
-        return parameter;
+        return group.Definitions[paramName] as ExternalDefinition
+               ?? group.Definitions.Create(new ExternalDefinitionCreationOptions(paramName, id)) as
+                   ExternalDefinition;
     }
 
     private static string ReturnCleanPatternTag(string materialPatternTag, string categoryPatternTag,
