@@ -19,43 +19,42 @@ internal class LaunchButton : IExternalApplication
         // name of the command it starts.
         var executableLocation = Assembly.GetExecutingAssembly().Location;
 
-        // pushbutton1
-        var materialData = new PushButtonData(
+        var materialButtonData = new PushButtonData(
             "Material Importer",
             "Material Importer",
             executableLocation,
             "Material_Importer.Materials"
         );
 
-        var sendProject = new PushButtonData(
+        var sendProjectButtonData = new PushButtonData(
             "Send Project",
             "Send Project",
             executableLocation,
             "Material_Importer.ScheduleCreation"
         );
 
-        var materialButton = materialPanel.AddItem(materialData) as PushButton;
-        var sendProjectButton = materialPanel.AddItem(sendProject) as PushButton;
+        var materialButton = materialPanel.AddItem(materialButtonData) as PushButton;
+        var sendProjectButton = materialPanel.AddItem(sendProjectButtonData) as PushButton;
 
         // The icon files are expected next to the assembly, and BitmapImage loads them from that
         // absolute path.
-        var buttonIcon = new Uri(Path.Combine(
+        var materialButtonIcon = new Uri(Path.Combine(
               Path.GetDirectoryName(executableLocation),
               "afx_mat_import.png"
           )
         );
 
         materialButton.ToolTip = "Import materials from Cyvivia BOQ";
-        materialButton.LargeImage = new BitmapImage(buttonIcon);
+        materialButton.LargeImage = new BitmapImage(materialButtonIcon);
 
-        var buttonIcon2 = new Uri(Path.Combine(
+        var sendProjectButtonIcon = new Uri(Path.Combine(
               Path.GetDirectoryName(executableLocation),
               "afx_sync.png"
           )
         );
 
         sendProjectButton.ToolTip = "Send Project to Cyvivia BOQ for Cost Estimation";
-        sendProjectButton.LargeImage = new BitmapImage(buttonIcon2);
+        sendProjectButton.LargeImage = new BitmapImage(sendProjectButtonIcon);
 
         return Result.Succeeded;
     }
